@@ -103,6 +103,7 @@ public static partial class Game
 			if (sr == null && text == null && image == null && g.GetComponent<Button>() == null) continue;
 			var line = "  " + g.name + " " + (g.transform is RectTransform rt ? (Vector3)rt.anchoredPosition : g.transform.position).ToString();
 			if (sr != null) line += " sprite " + (sr.sprite ? sr.sprite.name : "none") + (sr.flipX ? " flipped" : "") + (sr.enabled ? "" : " hidden");
+			if (g.transform.lossyScale.x < 0) line += " facing left";
 			if (text != null) line += " \"" + text.text + "\"";
 			if (image != null && image.fillAmount < 1) line += string.Format(CultureInfo.InvariantCulture, " fill {0:0.00}", image.fillAmount);
 			Host.Print(line);

@@ -109,6 +109,4 @@ public static partial class Game
 		stamp.gameObject.SetActive(false);
 		logic.stampFB = stamp.gameObject;
 	}
-
-	static void RegisterLevels() { }
 }
