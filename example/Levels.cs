@@ -69,7 +69,11 @@ public static partial class Game
 			controller.destroyAfter = new List<GameObject> { Child(grenade, "Fuse", "fuse") };
 			rm.grenadePrefab = grenade;
 
-			rm.explosionParticlePrefab = Prefab("Explosion", "explosion");
+			var explosion = Prefab("Explosion", "explosion_0");
+			var blast = explosion.AddComponent<WelnorixAnimPlayer>();
+			blast.defaultAnim = "explosion";
+			blast.destroyOnFinished = true;
+			rm.explosionParticlePrefab = explosion;
 			rm.wallParticlePrefab = Prefab("WallParticles", "wall_particles");
 			rm.hostageIndicatorPrefab = Prefab("HostageIndicator", "arrow");
 			rm.laserEndPrefab = Prefab("LaserEnd", "laser_end");
@@ -78,6 +82,11 @@ public static partial class Game
 			Child(splash, "SplashSprite", "splash");
 			rm.splashPrefab = splash;
 			Host.RegisterResource(ResourceManager.resourceManagerLocation, rm);
+
+			var anims = ScriptableObject.CreateInstance<WelnorixAnimScriptable>();
+			anims.anims = new List<WelnorixAnim> { new WelnorixAnim(new Texture2D(6, 1) { name = "explosion_sheet" }, 12, WelnorixAnimManager.prefixText + "explosion", "Animations/explosion") };
+			for (int i = 0; i < 6; i++) Host.RegisterResource("Animations/explosion/" + i, Art("explosion_" + i));
+			Host.RegisterResource(WelnorixAnimManager.welnorixAnimScriptableLocation, anims);
 
 			var hostage = Prefab("Hostage", null, EnemyLayer, "Hostage");
 			hostage.AddComponent<EnemyController>();

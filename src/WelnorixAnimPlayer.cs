@@ -113,9 +113,8 @@ public class WelnorixAnimPlayer : MonoBehaviour {
 				{
 					frameCounter = 0;
 					currentFrame ++;
-					// The end is reached at the last index, so for looping animations the last
-					// sprite is never shown.
-					if(currentFrame >= currentAnim.GetSprites().Length - 1)
+					// The end is passing the last index, so the last sprite is shown first.
+					if(currentFrame > currentAnim.GetSprites().Length - 1)
 					{
 						if(destroyOnFinished)
 						{
