@@ -75,6 +75,34 @@ public class HelpersTests : EngineTest
 	}
 
 	[Fact]
+	public void FreezeFrameScreenShakeAndMousePosition()
+	{
+		var cam = new GameObject("camera") { tag = "MainCamera" };
+		cam.AddComponent<Camera>().orthographicSize = 5;
+		cam.transform.position = new Vector3(2, 3, -10);
+		Input.mousePosition = new Vector3(960 + 108, 540);
+		Assert.Equal(new Vector2(3, 3), Helpers.mousePos);
+
+		Helpers.FreezeFrame(3);
+		Host.Frame(0.02f);
+		Assert.True(Singleton<Helpers>._.freezing);
+		Assert.Equal(0f, Time.timeScale);
+		Host.Frame(0.02f);
+		Assert.True(Singleton<Helpers>._.freezing);
+		Host.Frame(0.02f);
+		Assert.False(Singleton<Helpers>._.freezing);
+
+		Time.timeScale = 1;
+		Helpers.ScreenShake(0.5f, 0.2f);
+		Host.Frame(0.02f);
+		Assert.NotEqual(new Vector3(2, 3, -10), cam.transform.position);
+		Vector3 shaken = cam.transform.position;
+		Host.Frame(0.3f);
+		Host.Frame(0.02f);
+		Assert.Equal(shaken, cam.transform.position);
+	}
+
+	[Fact]
 	public void EaseCurvesMapAndClamp()
 	{
 		Assert.Equal(25f, HelpersEase.EaseRangeMap(5, 0, 10, 0, 100, EaseType.SMOOTHSTART2), 3);

@@ -29,7 +29,11 @@ public class LevelTests : LevelTest
 	[Fact]
 	public void LevelLoadsFromItsMapWithHudAndBanner()
 	{
-		Run("wait 0.6", "click Play", "wait 1.2", "click Stage1", "wait 0.2", "click Play", "wait 1.7");
+		Run("wait 0.6", "click Play", "wait 1.2", "click Stage1", "wait 0.2", "click Play", "wait 0.2");
+		Assert.NotNull(Obj("Stamp"));
+		Assert.Equal(1, Heard("Stamp"));
+		Assert.Equal("LevelSelect", Scene);
+		Run("wait 1.5");
 		Assert.Equal("Level1", Scene);
 
 		var map = new Texture2D(1, 1);
@@ -187,6 +191,7 @@ public class BombTests : LevelTest
 		Teleport(new Vector2(14, 10));
 		var grid = Object.FindObjectOfType<Grid>();
 		var before = grid.grid;
+		var shielded = Object.Instantiate(Named("Crate(Clone)")[0], new Vector2(-5, -7), Quaternion.identity);
 		var bomb = Bomb(new Vector2(-8, -6));
 		Run("wait 0.5");
 		var tint = bomb.GetComponent<SpriteRenderer>().color;
@@ -198,6 +203,7 @@ public class BombTests : LevelTest
 		Assert.NotNull(WallAt(-5, -6));
 		Assert.NotNull(WallAt(-6, -6));
 		Assert.DoesNotContain(Named("Crate(Clone)"), c => c.transform.position == new Vector3(-9, -4));
+		Assert.True(shielded);
 		Assert.NotSame(before, grid.grid);
 		Assert.NotEmpty(Named("WallParticles(Clone)"));
 		// 27 units from the player: past the blast sound's 20, within the wall sound's 30.
@@ -289,6 +295,17 @@ public class Level2Tests : LevelTest
 		for (int i = 0; i < 100 && Heard("DeathScream") == 0; i++) Run("wait 0.1");
 		Assert.Equal(1, Heard("DeathScream"));
 		Assert.True(turret);
+	}
+
+	[Fact]
+	public void TurretsBeamsKillEachOtherAndADyingTurretExplodes()
+	{
+		Enter("Level2");
+		Object.Instantiate(Obj("Turret(Clone)"), new Vector2(1.8f, 3), Quaternion.identity);
+		Run("wait 3");
+		Assert.Single(Named("Turret(Clone)").Concat(Named("Turret(Clone)(Clone)")));
+		Assert.NotEmpty(Named("TurretDeath(Clone)"));
+		Assert.True(Heard("Explosion1") >= 1);
 	}
 
 	[Fact]
