@@ -274,6 +274,17 @@ public class HostageFleeTests : LevelTest
 		Assert.False(hostage.GetComponent<EnemyController>().currentlySeeingPlayer);
 		Assert.True((hostage.transform.position - Player.transform.position).magnitude > start + 1);
 	}
+
+	[Fact]
+	public void HostagesInSightOfThePlayerSpreadOutFromEachOther()
+	{
+		Enter("Level1");
+		var hostage = GameObject.FindGameObjectsWithTag("Hostage").OrderBy(h => h.transform.position.x).First();
+		var other = Object.Instantiate(hostage, hostage.transform.position + new Vector3(1, 0), Quaternion.identity);
+		Teleport(new Vector2(-11.5f, 2));
+		Run("wait 0.5");
+		Assert.True((other.transform.position - hostage.transform.position).magnitude > 2);
+	}
 }
 
 public class Level2Tests : LevelTest
