@@ -81,7 +81,6 @@ namespace UnityEngine
 
 		internal static void ComponentAdded(Component c)
 		{
-			if (c is Collider2D col) colliders.Add(col);
 			if (building > 0) { if (!built.Contains(c.go)) built.Add(c.go); }
 			else if (c is MonoBehaviour && c.go.live && c.go.activeInHierarchy) Awaken(c.go);
 		}

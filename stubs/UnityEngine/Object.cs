@@ -91,8 +91,7 @@ namespace UnityEngine
 			if (type == typeof(RectTransform))
 				return transform as RectTransform ?? ReplaceTransform();
 			var c = (Component)Activator.CreateInstance(type, true);
-			c.go = this;
-			components.Add(c);
+			Engine.Attach(this, c);
 			Engine.ComponentAdded(c);
 			return c;
 		}
@@ -164,7 +163,6 @@ namespace UnityEngine
 			}
 		}
 		internal bool enabledRaw { set => _enabled = value; }
-		public bool isActiveAndEnabled => _enabled && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -175,8 +173,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
 		public void Invoke(string methodName, float time)
 			=> Engine.invokes.Add(new Engine.Pending { owner = this, method = methodName, due = Time.time + time });
-		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class ScriptableObject : Object

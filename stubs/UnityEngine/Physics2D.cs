@@ -136,7 +136,7 @@ namespace UnityEngine
 		}
 
 		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = -1)
-			=> Candidates(layerMask).FirstOrDefault(c => c.Distance(point) < radius);
+			=> OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
 
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1)
 			=> Candidates(layerMask).Where(c => c.Distance(point) < radius).ToArray();

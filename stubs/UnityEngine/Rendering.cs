@@ -26,11 +26,11 @@ namespace UnityEngine
 			var img = ImageResult.FromMemory(data, ColorComponents.RedGreenBlueAlpha);
 			width = img.Width; height = img.Height;
 			pixels = new Color[width * height];
+			var d = img.Data;
 			for (int y = 0; y < height; y++)
 				for (int x = 0; x < width; x++)
 				{
 					int i = ((height - 1 - y) * width + x) * 4;
-					var d = img.Data;
 					pixels[y * width + x] = new Color(d[i] / 255f, d[i + 1] / 255f, d[i + 2] / 255f, d[i + 3] / 255f);
 				}
 			return true;
@@ -50,7 +50,7 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
+		public bool flipX;
 		public override Bounds bounds
 		{
 			get
@@ -77,7 +77,6 @@ namespace UnityEngine
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		public void SetBool(string name, bool value) => bools[name] = value;
 		public void SetTrigger(string name) => bools[name] = true;
-		public void ResetTrigger(string name) => bools[name] = false;
 		public void SetFloat(string name, float value) => floats[name] = value;
 		public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
 		public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
@@ -87,7 +86,6 @@ namespace UnityEngine
 	{
 		internal const float screenWidth = 1920, screenHeight = 1080;
 		public float orthographicSize = 5;
-		public bool orthographic = true;
 
 		public static Camera main => Engine.objects.Where(g => g.live && g.activeInHierarchy && g.tag == "MainCamera")
 			.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
