@@ -19,6 +19,7 @@ public static partial class Game
 	{
 		Host.Reset();
 		clips.Clear();
+		InputModule.pointer.Clear();
 		foreach (var name in new[] { "GameplayBGM", "LevelMusic_During", "LevelMusic_Pre", "Explosion1", "Explosion2", "Explosion3",
 			"HostagePickup", "DeathScream", "Win Fanfare", "MainChar_Laugh3", "ExplosionFeedback_Wall" })
 			Host.RegisterResource("Audio/" + name, Clip(name));
@@ -62,13 +63,14 @@ public static partial class Game
 			case "click":
 				var button = FindButton(arg);
 				if (button == null) { Host.Print("unknown button: " + arg); break; }
-				Click(button);
+				Deliver(() => Click(button));
 				break;
 			case "hover":
 			case "leave":
 				var target = Host.Find(arg);
 				if (target == null) { Host.Print("unknown object: " + arg); break; }
-				if (parts[0] == "hover") Host.PointerEnter(target); else Host.PointerExit(target);
+				if (parts[0] == "hover") Deliver(() => Host.PointerEnter(target));
+				else Deliver(() => Host.PointerExit(target));
 				break;
 			case "show":
 				Show();
@@ -77,6 +79,14 @@ public static partial class Game
 				Host.Print("unknown command: " + line.Trim());
 				break;
 		}
+	}
+
+	// Pointer input reaches the scene as Unity's input module hands it on: in the next frame, after
+	// that frame's Starts.
+	static void Deliver(Action pointerEvent)
+	{
+		InputModule.pointer.Add(pointerEvent);
+		Wait(FrameTime);
 	}
 
 	public static Button FindButton(string name)
@@ -93,19 +103,23 @@ public static partial class Game
 	public static void Show()
 	{
 		var selected = EventSystem.current?.currentSelectedGameObject;
-		Host.Print(string.Format(CultureInfo.InvariantCulture, "scene {0}, selected {1}, time scale {2:0.00}",
-			UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, selected ? selected.name : "none", Time.timeScale));
+		var camera = Camera.main;
+		Host.Print(string.Format(CultureInfo.InvariantCulture, "scene {0}, selected {1}, time scale {2:0.00}, camera {3}",
+			UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, selected ? selected.name : "none", Time.timeScale,
+			camera ? camera.transform.position + string.Format(CultureInfo.InvariantCulture, " size {0:0.00}", camera.orthographicSize) : "none"));
 		foreach (var g in Host.Objects.Where(g => g.activeInHierarchy))
 		{
 			var sr = g.GetComponent<SpriteRenderer>();
 			var text = g.GetComponent<Text>();
 			var image = g.GetComponent<Image>();
-			if (sr == null && text == null && image == null && g.GetComponent<Button>() == null) continue;
-			var line = "  " + g.name + " " + (g.transform is RectTransform rt ? (Vector3)rt.anchoredPosition : g.transform.position).ToString();
+			var scroll = g.GetComponent<ScrollRect>();
+			if (sr == null && text == null && image == null && scroll == null && g.GetComponent<Button>() == null) continue;
+			var line = "  " + g.name + " " + g.transform.position;
 			if (sr != null) line += " sprite " + (sr.sprite ? sr.sprite.name : "none") + (sr.flipX ? " flipped" : "") + (sr.enabled ? "" : " hidden");
 			if (g.transform.lossyScale.x < 0) line += " facing left";
 			if (text != null) line += " \"" + text.text + "\"";
 			if (image != null && image.fillAmount < 1) line += string.Format(CultureInfo.InvariantCulture, " fill {0:0.00}", image.fillAmount);
+			if (scroll != null) line += string.Format(CultureInfo.InvariantCulture, " scroll {0:0.00}", scroll.verticalNormalizedPosition);
 			Host.Print(line);
 		}
 	}
@@ -161,11 +175,16 @@ public static partial class Game
 	}
 }
 
-/// <summary>Unity's input module: Submit clicks the selected button.</summary>
+/// <summary>Unity's input module: hands on the typed pointer events; Submit clicks the selected button.</summary>
 public class InputModule : MonoBehaviour
 {
+	internal static readonly List<Action> pointer = new List<Action>();
+
 	void Update()
 	{
+		var events = pointer.ToList();
+		pointer.Clear();
+		foreach (var e in events) e();
 		var selected = EventSystem.current?.currentSelectedGameObject;
 		if (Input.GetButtonDown("Submit") && selected && selected.GetComponent<Button>() != null)
 			Game.Click(selected.GetComponent<Button>());

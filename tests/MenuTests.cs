@@ -36,6 +36,15 @@ public class MainMenuTests : GameTest
 	}
 
 	[Fact]
+	public void PointerInputAsTheFirstCommandsWaitsForTheScenesStart()
+	{
+		Run("hover Quit", "click Quit", "wait 1");
+		Assert.Equal(Vector2.zero, Anchored("QuitConfirm"));
+		Assert.Equal("QuitNo", Selected);
+		Assert.DoesNotContain(Host.Printed, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
 	public void CreditsOpenAndBackSlidesBack()
 	{
 		Run("wait 0.5", "click Credits", "wait 1");
