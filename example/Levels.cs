@@ -64,7 +64,7 @@ public static partial class Game
 			controller.explosionRadius = 3;
 			grenade.AddComponent<Rigidbody2D>();
 			var trigger = grenade.AddComponent<CircleCollider2D>();
-			trigger.radius = 0.3f;
+			trigger.radius = 0.25f;
 			trigger.isTrigger = true;
 			controller.destroyAfter = new List<GameObject> { Child(grenade, "Fuse", "fuse") };
 			rm.grenadePrefab = grenade;
@@ -113,7 +113,7 @@ public static partial class Game
 
 			var bouncy = Prefab("BouncyBot", "bouncy_bot");
 			bouncy.AddComponent<Rigidbody2D>();
-			bouncy.AddComponent<CircleCollider2D>();
+			bouncy.AddComponent<CircleCollider2D>().sharedMaterial = new PhysicsMaterial2D { name = "Bouncy", bounciness = 1 };
 			bouncy.AddComponent<BouncyBot>();
 
 			tiles = new List<ColorTile>
@@ -144,7 +144,9 @@ public static partial class Game
 		var controller = player.AddComponent<PlayerController>();
 		controller.sprObj = body;
 		controller.explosionTransform = Child(player, "BombDrop").transform;
-		controller.explosionTransform.localPosition = new Vector3(0, -0.3f);
+		// Inside the hero's collider with the bomb's trigger, so a bomb dropped against a wall
+		// does not touch it.
+		controller.explosionTransform.localPosition = new Vector3(0, -0.1f);
 		player.AddComponent<Rigidbody2D>();
 		player.AddComponent<CircleCollider2D>().radius = 0.4f;
 

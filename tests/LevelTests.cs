@@ -84,6 +84,24 @@ public class LevelTests : LevelTest
 		Assert.Contains(arrows, a => a == 0);
 		Assert.Contains(arrows, a => a > 0);
 	}
+
+	[Fact]
+	public void WallsStopTheHeroWhoDropsNoBombPushingAndSlidesAlongThem()
+	{
+		Enter("Level1");
+		Run("axis Horizontal -1", "axis Vertical 1", "wait 0.7");
+		Assert.Equal(4.1f, Player.transform.position.y, 2);
+		Assert.InRange(Player.transform.position.x, -5.11f, -4.5f);
+		Assert.NotNull(WallAt(-4, 5));
+
+		Run("axis Vertical 0");
+		Teleport(new Vector2(13.5f, 0));
+		Run("axis Horizontal 1", "wait 0.5");
+		Assert.Equal(14.1f, Player.transform.position.x, 2);
+		Assert.Empty(Physics2D.OverlapCircleAll(Player.transform.position, 0.399f, ResourceManager._.wallMask));
+		// The teleport counts as walked, so one bomb drops at the first step, then none.
+		Assert.Single(Named("Grenade(Clone)").Where(b => b.transform.position.x > 10));
+	}
 }
 
 public class RescueTests : LevelTest
@@ -324,10 +342,18 @@ public class Level2Tests : LevelTest
 	{
 		Enter("Level2");
 		var bot = Obj("BouncyBot(Clone)");
-		Vector2 start = bot.transform.position;
-		Run("wait 0.5");
 		var body = bot.GetComponent<Rigidbody2D>();
-		Assert.Equal(10f, body.velocity.magnitude, 3);
+		bool turnedX = false, turnedY = false;
+		for (int i = 0; i < 50; i++)
+		{
+			Run("wait 0.1");
+			Assert.InRange(bot.transform.position.x, -11f, 11f);
+			Assert.InRange(bot.transform.position.y, -8f, 8f);
+			Assert.Equal(10f, body.velocity.magnitude, 3);
+			turnedX |= body.velocity.x < 0;
+			turnedY |= body.velocity.y < 0;
+		}
+		Assert.True(turnedX && turnedY);
 		body.velocity = new Vector2(-3, 0);
 		Run("wait 0.05");
 		Assert.Equal(new Vector2(-10, 0), body.velocity);

@@ -289,6 +289,7 @@ namespace UnityEngine
 			foreach (var rb in objects.Where(g => g.live && g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList())
 				rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
 
+			Physics2D.Collide();
 			Physics2D.Triggers();
 
 			foreach (var mb in LiveBehaviours())

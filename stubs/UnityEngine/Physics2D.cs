@@ -1,5 +1,6 @@
-// Stands in for Unity's engine: 2D colliders, rigidbodies, queries and trigger messages. Shapes are
-// axis-aligned boxes and circles; there is no collision response.
+// Stands in for Unity's engine: 2D colliders, rigidbodies, queries, trigger messages and a plain
+// collision response (bodies are pushed out of static colliders). Shapes are axis-aligned boxes and
+// circles.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,10 +15,16 @@ namespace UnityEngine
 		public void AddForce(Vector2 force) => velocity += force / mass * 0.02f;
 	}
 
+	public class PhysicsMaterial2D : Object
+	{
+		public float bounciness;
+	}
+
 	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger;
 		public Vector2 offset;
+		public PhysicsMaterial2D sharedMaterial;
 		public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
 		internal bool Queryable => !isDestroyed && enabled && go.live && go.activeInHierarchy;
@@ -82,6 +89,31 @@ namespace UnityEngine
 				if (dist < best) { best = dist; onSegment = s; }
 			}
 			return best;
+		}
+
+		// The shortest move that takes this shape out of the other, or null when they are apart; a
+		// circle counts as its square where boxes meet it centre-in.
+		internal Vector2? PushOut(Collider2D other)
+		{
+			Vector2 p = Center, h = Half;
+			if (IsCircle)
+			{
+				Vector2 d = p - other.Closest(p);
+				float dist = d.magnitude;
+				if (dist >= h.x) return null;
+				if (dist > 0) return d / dist * (h.x - dist);
+				if (other.IsCircle)
+				{
+					d = p - other.Center;
+					dist = d.magnitude;
+					return (dist > 0 ? d / dist : Vector2.up) * (other.Half.x + h.x - dist);
+				}
+				h = new Vector2(h.x, h.x);
+			}
+			Vector2 c = other.Center, ho = other.IsCircle ? new Vector2(other.Half.x, other.Half.x) : other.Half;
+			float dx = p.x - c.x, dy = p.y - c.y, ox = h.x + ho.x - Math.Abs(dx), oy = h.y + ho.y - Math.Abs(dy);
+			if (ox <= 0 || oy <= 0) return null;
+			return ox < oy ? new Vector2(dx < 0 ? -ox : ox, 0) : new Vector2(0, dy < 0 ? -oy : oy);
 		}
 
 		internal bool Overlaps(Collider2D other)
@@ -173,6 +205,35 @@ namespace UnityEngine
 				if (c.SegmentDistance(origin, end, out var s) < radius)
 					hits.Add(new RaycastHit2D { collider = c, point = c.Closest(s), distance = (s - origin).magnitude });
 			return hits.OrderBy(h => h.distance).ToArray();
+		}
+
+		// The collision response: each body's solid colliders leave the static solid ones (no
+		// rigidbody) the shortest way and lose the part of the velocity pointing into them, which
+		// a bouncy material reflects instead. Bodies pass through each other; triggers never block.
+		internal static void Collide()
+		{
+			var solid = Candidates(-1).Where(c => !c.isTrigger).ToList();
+			var statics = solid.Where(c => !c.attachedRigidbody).ToList();
+			foreach (var body in solid.Where(c => c.attachedRigidbody))
+			{
+				var rb = body.attachedRigidbody;
+				float bounce = body.sharedMaterial ? body.sharedMaterial.bounciness : 0;
+				for (int pass = 0; pass < 3; pass++)
+				{
+					bool pushed = false;
+					foreach (var other in statics)
+					{
+						var push = body.PushOut(other);
+						if (push == null) continue;
+						rb.transform.position += (Vector3)push.Value;
+						Vector2 n = push.Value.normalized;
+						float into = Vector2.Dot(rb.velocity, n);
+						if (into < 0) rb.velocity -= n * into * (1 + bounce);
+						pushed = true;
+					}
+					if (!pushed) break;
+				}
+			}
 		}
 
 		// Enter on the first frame a trigger overlaps another collider (one side with a rigidbody),
