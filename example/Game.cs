@@ -106,7 +106,7 @@ public static partial class Game
 		var camera = Camera.main;
 		Host.Print(string.Format(CultureInfo.InvariantCulture, "scene {0}, selected {1}, time scale {2:0.00}, camera {3}",
 			UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, selected ? selected.name : "none", Time.timeScale,
-			camera ? camera.transform.position + string.Format(CultureInfo.InvariantCulture, " size {0:0.00}", camera.orthographicSize) : "none"));
+			camera ? string.Format(CultureInfo.InvariantCulture, "{0} size {1:0.00}", camera.transform.position, camera.orthographicSize) : "none"));
 		foreach (var g in Host.Objects.Where(g => g.activeInHierarchy))
 		{
 			var sr = g.GetComponent<SpriteRenderer>();

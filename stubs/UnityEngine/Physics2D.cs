@@ -212,11 +212,10 @@ namespace UnityEngine
 		// a bouncy material reflects instead. Bodies pass through each other; triggers never block.
 		internal static void Collide()
 		{
-			var solid = Candidates(-1).Where(c => !c.isTrigger).ToList();
-			var statics = solid.Where(c => !c.attachedRigidbody).ToList();
-			foreach (var body in solid.Where(c => c.attachedRigidbody))
+			var solid = Candidates(-1).Where(c => !c.isTrigger).Select(c => (c, rb: c.attachedRigidbody)).ToList();
+			var statics = solid.Where(s => !s.rb).Select(s => s.c).ToList();
+			foreach (var (body, rb) in solid.Where(s => s.rb))
 			{
-				var rb = body.attachedRigidbody;
 				float bounce = body.sharedMaterial ? body.sharedMaterial.bounciness : 0;
 				for (int pass = 0; pass < 3; pass++)
 				{
