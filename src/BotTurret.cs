@@ -86,9 +86,8 @@ public class BotTurret : MonoBehaviour {
 			line.SetPosition(1, actualEnd);
 		}
 		
-		// Walls only take damage once the beam end is within 1 unit of the hit point. The hit is
-		// also read when nothing was hit.
-		if((actualEnd - hit.point).sqrMagnitude < 1 && destroysWalls)
+		// Walls only take damage once the beam end is within 1 unit of the hit point.
+		if(hit.collider && (actualEnd - hit.point).sqrMagnitude < 1 && destroysWalls)
 		{
 			WallController wc = hit.collider.gameObject.GetComponent<WallController>();
 			if(!wc)

@@ -75,7 +75,7 @@ public class GrenadeController : MonoBehaviour {
 		Destroy( gameObject );
 	}
 	void OnTriggerEnter2D ( Collider2D collision ) {
-		if ( collision.gameObject.GetComponent<WallController>() )
+		if ( collision.gameObject.GetComponent<WallController>() && !exploding )
 			Explode();
 	}
 	void OnTriggerStay2D ( Collider2D collision ) {

@@ -67,9 +67,9 @@ public class Helpers : Singleton<Helpers>{
 
         mousePosition -= (Vector2)screenShakeVec;
         
-        // Each frame spends one unit while more than one is left. FreezeFrame(3) gives two frames
-        // at timeScale 0, then freezing turns false.
-        if (freezeAmount > 1f) {
+        // Each frame spends one unit while any is left. FreezeFrame(2) gives two frames at
+        // timeScale 0, then freezing turns false.
+        if (freezeAmount > 0f) {
             Time.timeScale = 0f;
             freezeAmount--;
             if(freezeAmount < 0f) {

@@ -16,7 +16,7 @@ public class HelpersEase : MonoBehaviour {
     /// </summary>
     public static float EaseRangeMap(float input, float inStart, float inEnd, float outStart, float outEnd, EaseType easeType, bool clamp = true) {
         if (clamp) {
-            input = Mathf.Clamp(input, inStart, inEnd);
+            input = Mathf.Clamp(input, Mathf.Min(inStart, inEnd), Mathf.Max(inStart, inEnd));
         }
         float ratio = input - inStart;
         ratio /= inEnd - inStart;
@@ -45,7 +45,7 @@ public class HelpersEase : MonoBehaviour {
         ratio *= outEnd - outStart;
         ratio += outStart;
         if (clamp) {
-            ratio = Mathf.Clamp(ratio, outStart, outEnd);
+            ratio = Mathf.Clamp(ratio, Mathf.Min(outStart, outEnd), Mathf.Max(outStart, outEnd));
         }
 
         return ratio;

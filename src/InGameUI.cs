@@ -565,8 +565,8 @@ public class InGameUI : MonoBehaviour
 
         while (elapsedTimer < duration)
         {
-            float xPos = UnityEngine.Random.Range((cameraOriginalPos.x - 1.0f), (cameraOriginalPos.x+1f)) * shakeStrength;
-            float yPos = UnityEngine.Random.Range((cameraOriginalPos.y - 1.0f), (cameraOriginalPos.y+1f)) * shakeStrength;
+            float xPos = cameraOriginalPos.x + UnityEngine.Random.Range(-1.0f, 1f) * shakeStrength;
+            float yPos = cameraOriginalPos.y + UnityEngine.Random.Range(-1.0f, 1f) * shakeStrength;
 
             Camera.main.transform.position = new Vector3(xPos, yPos, cameraOriginalPos.z);
 
@@ -575,6 +575,7 @@ public class InGameUI : MonoBehaviour
 
             yield return null;
         }
+        Camera.main.transform.position = cameraOriginalPos;
         canShake = true;
     }
 }

@@ -66,8 +66,7 @@ public class Pathfinding : Singleton<Pathfinding>
 			// Picks the open node to expand, comparing fCost first and hCost as the tiebreak.
 			Node node = openSet[0];
 			for (int i = 1; i < openSet.Count; i ++) {
-				if (openSet[i].fCost < node.fCost || openSet[i].fCost == node.fCost) {
-					if (openSet[i].hCost < node.hCost)
+				if (openSet[i].fCost < node.fCost || openSet[i].fCost == node.fCost && openSet[i].hCost < node.hCost) {
 					node = openSet[i];
 				}
 			}

@@ -132,8 +132,11 @@ public class PlayerController : MonoBehaviour {
 				}
 			}
 			prevPos = transform.position;
-		} else
+		} else {
 			rb.velocity = new Vector2();
+			// Keeps a spawn or respawn teleport from counting as distance walked.
+			prevPos = transform.position;
+		}
 	}
 
 	void DisplayWinPanel () {

@@ -95,15 +95,6 @@ public class WallController : MonoBehaviour {
 
 		SpriteRenderer sr = transform.GetChild(0).GetComponent<SpriteRenderer>();
 
-		// With no horizontal neighbour, a wall missing either vertical neighbour is removed.
-		if(!left && !right)
-		{
-			if(!up || !down)
-			{
-				Destroy(gameObject);
-			}
-		}
-		
 		if(!left && !right && !up && !down)
 		{
 			// A wall touching others only diagonally is kept as it is.
@@ -113,6 +104,15 @@ public class WallController : MonoBehaviour {
 			}
 			Destroy(gameObject);
 			return;
+		}
+		
+		// With no horizontal neighbour, a wall missing either vertical neighbour is removed.
+		if(!left && !right)
+		{
+			if(!up || !down)
+			{
+				Destroy(gameObject);
+			}
 		}
 
 		if((!left || !right))

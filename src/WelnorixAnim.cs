@@ -26,9 +26,9 @@ public class WelnorixAnim
 		resourcePath = _resourcePath;
 
 		// trueName must contain an underscore; the part after the first one becomes the lookup
-		// name, e.g. "a_run" gives "run".
+		// name, e.g. "a_run" gives "run" and "a_run_fast" gives "run_fast".
 		string[] splitString = trueName.Split('_');
-		name = splitString[1];
+		name = trueName.Substring(splitString[0].Length + 1);
 	}
 
 	public Texture2D GetTex()

@@ -42,6 +42,12 @@ public class WelnorixAnimPlayer : MonoBehaviour {
 
 			prevAnim = currentAnim;
 			currentAnim = WelnorixAnimManager.GetAnim(animString);
+			if(currentAnim == null)
+			{
+				// GetAnim has logged the unknown name; the previous animation keeps playing.
+				currentAnim = prevAnim;
+				return;
+			}
 
 			// The frame is kept when nothing was playing before, so SetFrameNumber before the
 			// first play still applies.

@@ -10,9 +10,9 @@ public class WelnorixAnimScriptable : ScriptableObject {
 	{
 		foreach(WelnorixAnim anim in anims)
 		{
-			// An existing entry is overwritten when trueName matches or its sprites can no longer
-			// be loaded.
-			if(anim.trueName == addedAnim.trueName || Resources.LoadAll<Sprite>(anim.resourcePath).Length == 0)
+			// An existing entry is overwritten when trueName matches, or when its sprites can no
+			// longer be loaded and no entry has the added trueName.
+			if(anim.trueName == addedAnim.trueName || Resources.LoadAll<Sprite>(anim.resourcePath).Length == 0 && !anims.Exists(a => a.trueName == addedAnim.trueName))
 			{
 				Debug.Log("Found existing animation.");
 

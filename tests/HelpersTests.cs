@@ -83,7 +83,7 @@ public class HelpersTests : EngineTest
 		Input.mousePosition = new Vector3(960 + 108, 540);
 		Assert.Equal(new Vector2(3, 3), Helpers.mousePos);
 
-		Helpers.FreezeFrame(3);
+		Helpers.FreezeFrame(2);
 		Host.Frame(0.02f);
 		Assert.True(Singleton<Helpers>._.freezing);
 		Assert.Equal(0f, Time.timeScale);
@@ -116,6 +116,10 @@ public class HelpersTests : EngineTest
 		Assert.Equal(100f, HelpersEase.EaseRangeMap(20, 0, 10, 0, 100, EaseType.LINEAR), 3);
 		Assert.Equal(200f, HelpersEase.EaseRangeMap(20, 0, 10, 0, 100, EaseType.LINEAR, false), 3);
 		Assert.Equal(new Vector2(5, 10), HelpersEase.EaseVectorMap(-3, 0, 10, new Vector2(5, 10), new Vector2(10, 20), EaseType.LINEAR));
+		// Falling ranges: a fade from one down to zero, and an input counting down.
+		Assert.Equal(0.75f, HelpersEase.EaseRangeMap(0.25f, 0, 1, 1, 0, EaseType.LINEAR), 3);
+		Assert.Equal(75f, HelpersEase.EaseRangeMap(2.5f, 10, 0, 0, 100, EaseType.LINEAR), 3);
+		Assert.Equal(100f, HelpersEase.EaseRangeMap(-5, 10, 0, 0, 100, EaseType.LINEAR), 3);
 	}
 }
 
@@ -188,10 +192,18 @@ public class AnimScriptableTests : EngineTest
 		scriptable.AddAnim(Anim("b_run", "Anims/run"));
 		Assert.Equal(2, scriptable.anims.Count);
 		Assert.Contains("[error] Duplicate name found: \"run\"", Host.Printed);
+		scriptable.AddAnim(Anim("a_run_fast", "Anims/run"));
+		Assert.Equal(3, scriptable.anims.Count);
 
 		scriptable.AddAnim(Anim("c_gone", "Anims/gone"));
 		scriptable.AddAnim(Anim("d_jump", "Anims/jump"));
-		Assert.Equal(new[] { "a_run", "a_walk", "d_jump" }, scriptable.anims.Select(a => a.trueName));
+		Assert.Equal(new[] { "a_run", "a_run_fast", "a_walk", "d_jump" }, scriptable.anims.Select(a => a.trueName));
+
+		// An entry whose sprites are gone stays when the added animation has its own entry.
+		var stale = ScriptableObject.CreateInstance<WelnorixAnimScriptable>();
+		stale.anims = new List<WelnorixAnim> { Anim("a_gone", "Anims/gone"), Anim("b_walk", "Anims/walk") };
+		stale.AddAnim(Anim("b_walk", "Anims/walk"));
+		Assert.Equal(new[] { "a_gone", "b_walk" }, stale.anims.Select(a => a.trueName));
 	}
 
 	[Fact]

@@ -272,6 +272,11 @@ public class WallShapeTests : LevelTest
 		Assert.Null(WallAt(-4, 5));
 		Assert.Equal("wall_up", Sprite(-5, 5));
 		Assert.True(WallAt(-5, 5).GetComponent<SpriteRenderer>() == null);
+
+		// Walls that touch only at a corner both stay.
+		var corner = new[] { new Vector2(3, -2), new Vector2(4, -3) }.Select(at => Object.Instantiate(ResourceManager._.wallPrefab, at, Quaternion.identity)).ToArray();
+		Run("wait 0.2");
+		Assert.All(corner, w => Assert.True(w));
 	}
 }
 
@@ -429,6 +434,15 @@ public class CameraTests : LevelTest
 		Assert.Equal(Player.transform.position.y, camera.transform.position.y, 1);
 		Assert.Equal(-10f, camera.transform.position.z);
 		Assert.Equal(8f, camera.orthographicSize, 2);
+
+		Teleport(new Vector2(6, 1.4f));
+		Run("wait 3");
+		Vector3 settled = camera.transform.position;
+		Ui.Camera_Shake(0.5f, 0.5f);
+		Run("wait 0.1");
+		Assert.InRange((camera.transform.position - settled).magnitude, 0.001f, 0.75f);
+		Run("wait 0.5");
+		Assert.True((camera.transform.position - settled).magnitude < 0.01f);
 
 		Ui.SetLifeCount(0);
 		Player.GetComponent<PlayerController>().Die();

@@ -62,6 +62,14 @@ public class PathfindingTests : EngineTest
 		var path = pathfinding.GetPath();
 		Assert.Equal(new Vector2(3, 0), At(path.Last()));
 		Assert.DoesNotContain(path, n => At(n) == Vector2.zero);
+
+		// The cheapest way round the hostage takes five straight steps and one diagonal.
+		grid.NodeFromWorldPoint(new Vector2(1, 2)).characters.Add(new GameObject("hostage"));
+		pathfinding.FindPath(new Vector2(4, 3), new Vector2(-2, 2));
+		path = pathfinding.GetPath();
+		Assert.Equal(7, path.Count);
+		Assert.DoesNotContain(path, n => At(n) == new Vector2(1, 2));
+		Assert.Single(path.Zip(path.Skip(1)), s => s.First.gridX != s.Second.gridX && s.First.gridY != s.Second.gridY);
 	}
 
 	[Fact]
