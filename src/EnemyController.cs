@@ -42,10 +42,10 @@ public class EnemyController : MonoBehaviour {
                 if ((Time.timeSinceLevelLoad > lastSearchTime + searchTime)) {
                     lastSearchTime = Time.timeSinceLevelLoad;
 
-                    // This holds the player's position. The goal is 5 units from the enemy,
-                    // directly away from the player: enemy (0,0), player (3,4) gives (-3,-4).
-                    Vector3 dirToPlayer = playerObj.transform.position;
-                    Singleton<Pathfinding>._.FindPath(transform.position, transform.position - (dirToPlayer - transform.position).normalized * 5f);
+                    // The goal is 5 units from the enemy, directly away from the player: enemy
+                    // (0,0), player (3,4) gives (-3,-4).
+                    Vector3 playerPos = playerObj.transform.position;
+                    Singleton<Pathfinding>._.FindPath(transform.position, transform.position - (playerPos - transform.position).normalized * 5f);
                     path = Singleton<Pathfinding>._.GetPath();
                     // Following starts at the second node, so a one-node path leaves velocity
                     // alone.

@@ -33,8 +33,8 @@ public class GrenadeController : MonoBehaviour {
 			if ( coli.GetComponent<PlayerController>() ) {
 				// The player must be within 80% of the radius to die; with radius 5 that is 4
 				// units, compared squared to skip a square root.
-				float ran = explosionRadius * 0.8f;
-				if ((coli.transform.position - transform.position).sqrMagnitude < ran * ran )
+				float killRadius = explosionRadius * 0.8f;
+				if ((coli.transform.position - transform.position).sqrMagnitude < killRadius * killRadius )
 					coli.GetComponent<PlayerController>().Die();
 			}
 		}
@@ -42,23 +42,23 @@ public class GrenadeController : MonoBehaviour {
 		bool playSound = wallCollis.Length != 0;
 		foreach ( Collider2D coli in wallCollis ) {
 			WallController wall = coli.GetComponent<WallController>();
-			// A wall collider may sit on a child object, so the WalletController is looked up on
+			// A wall collider may sit on a child object, so the WallController is looked up on
 			// the parent instead.
 			if ( !wall )
 				wall = coli.transform.parent.GetComponent<WallController>();
 			if ( wall.indestructible ) continue;
 			// A wall survives if any indestructible wall lies between it and the bomb, so solid
 			// walls shield what is behind them.
-			RaycastHit2D[] hit = Physics2D.LinecastAll( coli.gameObject.transform.position, transform.position, ResourceManager._.wallMask );
-			bool flag = true;
-			foreach ( RaycastHit2D hit2 in hit ) {
-				WallController wall2 = hit2.collider.gameObject.GetComponent<WallController>();
+			RaycastHit2D[] hits = Physics2D.LinecastAll( coli.gameObject.transform.position, transform.position, ResourceManager._.wallMask );
+			bool exposed = true;
+			foreach ( RaycastHit2D hit in hits ) {
+				WallController wall2 = hit.collider.gameObject.GetComponent<WallController>();
 				if ( !wall2 )
-					wall2 = hit2.collider.gameObject.transform.parent.GetComponent<WallController>();
+					wall2 = hit.collider.gameObject.transform.parent.GetComponent<WallController>();
 				if ( wall2.indestructible )
-					flag = false;
+					exposed = false;
 			}
-			if ( !flag ) continue;
+			if ( !exposed ) continue;
 			Destroy( Instantiate( ResourceManager._.wallParticlePrefab, coli.transform.position, Quaternion.identity ), 2.0f );
 			wall.Destroy();
 			// Walls near a destroyed one, within half the radius, re-run CheckWalls so they can

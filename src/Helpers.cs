@@ -136,12 +136,12 @@ public class Helpers : Singleton<Helpers>{
         }
     }
 
-    public static float GetSqrMagnitude(Vector2 vec1, Vector2 Vector2){
-        return (vec1 - Vector2).sqrMagnitude;
+    public static float GetSqrMagnitude(Vector2 vec1, Vector2 vec2){
+        return (vec1 - vec2).sqrMagnitude;
     }
 
-    public static float GetMagnitude(Vector2 vec1, Vector2 Vector2) {
-        return (vec1 - Vector2).magnitude;
+    public static float GetMagnitude(Vector2 vec1, Vector2 vec2) {
+        return (vec1 - vec2).magnitude;
     }
 
     public static float GetAngleFromVecRad(Vector2 vec) {
