@@ -34,7 +34,7 @@ public class BotTurret : MonoBehaviour {
 	{
 		laserEndObj = Instantiate(ResourceManager._.laserEndPrefab, transform.position, Quaternion.Euler(-90, 0, 0));
 		laserEndObj.transform.parent = transform;
-		actualEnd = (Vector2)shooterEnd.transform.position;
+		actualEnd = shooterEnd.transform.position;
 		// Seeding the phase from position means turrets placed apart sweep out of step.
 		sinCounter = transform.position.x + transform.position.y + initialAngle;
 		myUIscript = GameObject.FindWithTag("HUD").GetComponent<InGameUI>();
@@ -50,8 +50,8 @@ public class BotTurret : MonoBehaviour {
 	void Update()
 	{
 		// Points the muzzle sprite away from the turret centre.
-		shooterEnd.transform.rotation = Quaternion.Euler(0f, 0f, Helpers.GetAngleFromVecDegree((Vector2)shooterEnd.transform.localPosition) - 90);
-		RaycastHit2D hit = Physics2D.Raycast((Vector2)shooterEnd.transform.position, (Vector2)(shooterEnd.transform.position - transform.position), Mathf.Infinity, ResourceManager._.wallMask);
+		shooterEnd.transform.rotation = Quaternion.Euler(0f, 0f, Helpers.GetAngleFromVecDegree(shooterEnd.transform.localPosition) - 90);
+		RaycastHit2D hit = Physics2D.Raycast(shooterEnd.transform.position, shooterEnd.transform.position - transform.position, Mathf.Infinity, ResourceManager._.wallMask);
 		if(hit)
 		{
 			actualEnd = hit.point;
@@ -126,7 +126,7 @@ public class BotTurret : MonoBehaviour {
 		// Moves the muzzle toward a point on an ellipse 0.8 wide and 0.2 high, eased at rate 5.
 		shooterEnd.transform.localPosition = Vector2.Lerp(shooterEnd.transform.localPosition, new Vector2(Mathf.Cos(sinCounter) * rotWidth, Mathf.Sin(sinCounter) * rotHeight), Time.deltaTime * 5);
 
-		Vector2 rayOrigin = (Vector2)shooterEnd.transform.position;
+		Vector2 rayOrigin = shooterEnd.transform.position;
 		float circleCastRadius = 0.5f;
 		Vector2 direction = actualEnd - (Vector2)shooterEnd.transform.position;
 		float castDist = (actualEnd - (Vector2)shooterEnd.transform.position).magnitude;
@@ -137,9 +137,7 @@ public class BotTurret : MonoBehaviour {
 		{
 			if(circleCast && circleCast.collider.gameObject.GetComponent<PlayerController>() != null)
 			{
-				{
-					Singleton<GameManager>._.playerObj.GetComponent<PlayerController>().Die();
-				}
+				Singleton<GameManager>._.playerObj.GetComponent<PlayerController>().Die();
 			}
 			if(circleCast && circleCast.collider.gameObject.GetComponent<BotTurret>() != null && circleCast.collider.gameObject != gameObject)
 			{

@@ -24,7 +24,7 @@ public class Destructible : MonoBehaviour {
     /// Spawns both effects, each removed after 5 s, then removes this object.
     /// </summary>
     public void Destroy(){
-        GameObject obj = Instantiate(destroyPrefab, transform.position, Quaternion.identity) as GameObject;
+        GameObject obj = Instantiate(destroyPrefab, transform.position, Quaternion.identity);
         if (ripple)
         {
             uiScript.Camera_Shake(0.1f, 1.0f);
@@ -32,7 +32,7 @@ public class Destructible : MonoBehaviour {
 
         Destroy(obj, 5);
 
-        GameObject obj2 = Instantiate(destroyPrefab2, transform.position, Quaternion.identity) as GameObject;
+        GameObject obj2 = Instantiate(destroyPrefab2, transform.position, Quaternion.identity);
         Destroy(obj2, 5);
         Destroy(gameObject);
     }

@@ -32,7 +32,7 @@ public class MapLoader : MonoBehaviour {
 				// A pixel matching several tile colours spawns every matching object.
 				foreach ( var tile in colorTiles ) {
 					if ( mapTex.GetPixel( x, y ) == tile.color ) {
-						var wall = Instantiate( tile.obj, pos, Quaternion.identity );
+						Instantiate( tile.obj, pos, Quaternion.identity );
 						// Only tiles tagged "HOS" add to the hostage count given to the HUD.
 						if ( tile.specialTag == "HOS" )
 							++hosCount;

@@ -64,7 +64,7 @@ public class PlayerController : MonoBehaviour {
 					float dist = (hos.hostage.transform.position - transform.position).magnitude;
 					// The arrow sits 3 units from the player, plus a tenth of the distance; a
 					// hostage 10 away puts it 4 units out.
-					hos.indicatorObj.transform.position = transform.position + ((Vector3) hos.hostage.transform.position - transform.position).normalized * (dist / 10.0f + 3.0f );
+					hos.indicatorObj.transform.position = transform.position + (hos.hostage.transform.position - transform.position).normalized * (dist / 10.0f + 3.0f );
 					hos.indicatorObj.transform.rotation = Quaternion.Euler( 0.0f, 0.0f, 
 						Helpers.GetAngleFromVecDegree( hos.hostage.transform.position - transform.position ) );
 					float maxDist = 20.0f;

@@ -37,7 +37,6 @@ public class SceneTransitionSystem : MonoBehaviour
     public void ReInitialiseMe(Scene scene, LoadSceneMode load)
     {
         var canvas = GetComponent<Canvas>();
-        var canvasScaler = GetComponent<CanvasScaler>();
 
         canvas.renderMode = RenderMode.ScreenSpaceOverlay;
         StartTransition(true);

@@ -37,7 +37,7 @@ public class WallController : MonoBehaviour {
     {
         // Set before Destroy so neighbours checking in the same frame ignore this wall.
         destroyed = true;
-		AudioManager.PlayOneShotEnvironmental("ExplosionFeedback_Wall", (Vector2)transform.position, 1, Random.Range(0.9f, 1.4f), 30);
+		AudioManager.PlayOneShotEnvironmental("ExplosionFeedback_Wall", transform.position, 1, Random.Range(0.9f, 1.4f), 30);
 		Destroy(gameObject);
 	}
 

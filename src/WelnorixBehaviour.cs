@@ -77,11 +77,11 @@ public class WelnorixBehaviour : MonoBehaviour {
 	{
 		get
 		{
-			return((Vector2)transform.position);
+			return(transform.position);
 		}
 		set
 		{
-			transform.position = (Vector3)value;
+			transform.position = value;
 		}
 	}
 
