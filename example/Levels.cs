@@ -84,7 +84,7 @@ public static partial class Game
 			Host.RegisterResource(ResourceManager.resourceManagerLocation, rm);
 
 			var anims = ScriptableObject.CreateInstance<WelnorixAnimScriptable>();
-			anims.anims = new List<WelnorixAnim> { new WelnorixAnim(new Texture2D(6, 1) { name = "explosion_sheet" }, 12, WelnorixAnimManager.prefixText + "explosion", "Animations/explosion") };
+			anims.anims = new List<WelnorixAnim> { new WelnorixAnim(new Texture2D(6, 1) { name = "explosion_sheet" }, WelnorixAnimManager.defaultFps, WelnorixAnimManager.prefixText + "explosion", "Animations/explosion") };
 			for (int i = 0; i < 6; i++) Host.RegisterResource("Animations/explosion/" + i, Art("explosion_" + i));
 			Host.RegisterResource(WelnorixAnimManager.welnorixAnimScriptableLocation, anims);
 

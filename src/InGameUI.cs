@@ -219,7 +219,7 @@ public class InGameUI : MonoBehaviour
         isDisplayWinDisplayed = true;
         panel_HUD.SetActive(false);
         // Forces normal speed whatever scale was active; pausing is blocked from here on.
-        Time.timeScale = 1;
+        Time.timeScale = normalTimeScale;
         myAudioSource.clip = laughingSound;
         myAudioSource.Play();
         panel_PlayerWin.SetActive(true);
@@ -479,7 +479,7 @@ public class InGameUI : MonoBehaviour
     /// </summary>
     public void ChangeScene(string levelName)
     {
-        Time.timeScale = 1;
+        Time.timeScale = normalTimeScale;
         myAudioSource.clip = clickSound;
         myAudioSource.Play();
         transitionSystem.StartTransition(false, levelName);
@@ -487,7 +487,7 @@ public class InGameUI : MonoBehaviour
 
     public void RestartCurrentStage()
     {
-        Time.timeScale = 1;
+        Time.timeScale = normalTimeScale;
         myAudioSource.clip = clickSound;
         myAudioSource.Play();
 
@@ -497,7 +497,7 @@ public class InGameUI : MonoBehaviour
 
     public void QuitGame()
     {
-        Time.timeScale = 1;
+        Time.timeScale = normalTimeScale;
         myAudioSource.clip = clickSound;
         myAudioSource.Play();
 

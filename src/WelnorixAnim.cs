@@ -15,7 +15,7 @@ public class WelnorixAnim
 	public string trueName;
 
 	public Sprite[] sprites;
-	public float fps = 12;
+	public float fps = WelnorixAnimManager.defaultFps;
 	public bool looping = true;
 
 	public WelnorixAnim(Texture2D _tex, float _fps, string _trueName, string _resourcePath)
