@@ -242,9 +242,9 @@ public class InGameUI : MonoBehaviour
 
             foreach (string levelDataProper in dataAsJson)
             {
-                LevelData loadedLevelData = JsonUtility.FromJson<LevelData>(levelDataProper);
+                LevelData levelData = JsonUtility.FromJson<LevelData>(levelDataProper);
 
-                this.loadedLevelData.Add(loadedLevelData);
+                loadedLevelData.Add(levelData);
             }
         }
         else

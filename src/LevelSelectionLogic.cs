@@ -129,9 +129,9 @@ public class LevelSelectionLogic : MonoBehaviour
 
             foreach(string levelDataProper in dataAsJson)
             {
-                LevelData loadedLevelData = JsonUtility.FromJson<LevelData>(levelDataProper);
+                LevelData levelData = JsonUtility.FromJson<LevelData>(levelDataProper);
 
-                this.loadedLevelData.Add(loadedLevelData);
+                loadedLevelData.Add(levelData);
             }
         }
         else
@@ -146,15 +146,15 @@ public class LevelSelectionLogic : MonoBehaviour
     /// </summary>
     private void InformationPanelFill(string stageNum)
     {
-        foreach(LevelData loadedLevelData in loadedLevelData)
+        foreach(LevelData levelData in loadedLevelData)
         {
-            if(loadedLevelData.level_Stage == stageNum)
+            if(levelData.level_Stage == stageNum)
             {
-                title_LevelTitle.text = loadedLevelData.level_Name;
-                title_LevelDifficulty.text = loadedLevelData.level_Difficulty;
-                title_LevelNumber.text = loadedLevelData.level_Stage;
-                title_LevelDescription.text = loadedLevelData.level_Description;
-                levelToLoad = loadedLevelData.level_ActualLoadingName;
+                title_LevelTitle.text = levelData.level_Name;
+                title_LevelDifficulty.text = levelData.level_Difficulty;
+                title_LevelNumber.text = levelData.level_Stage;
+                title_LevelDescription.text = levelData.level_Description;
+                levelToLoad = levelData.level_ActualLoadingName;
             } 
         }
     }
